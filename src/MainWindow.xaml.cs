@@ -84,8 +84,7 @@ namespace WPFPrimesGenerator
         {
             progress.Value = e.ProgressPercentage;
             Data.Text += (int)e.UserState + " ";
-            // The line break is added when the count is a multiple of 20, including 0 before the
-            // first prime is counted.
+            primesCount += 1;
             if (primesCount % 20 == 0) Data.Text += "\n";
         }
         private void CalculatePrimes(object sender, DoWorkEventArgs e)
@@ -103,7 +102,6 @@ namespace WPFPrimesGenerator
                 {
                     result.Add(i);
                     (sender as BackgroundWorker).ReportProgress(100 * (i - minValue) / (maxValue - minValue), i);
-                    primesCount += 1;
                     System.Threading.Thread.Sleep(0);
                 }
             }
