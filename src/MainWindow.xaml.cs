@@ -68,6 +68,8 @@ namespace WPFPrimesGenerator
             worker.ProgressChanged += ShowProgress;
             worker.RunWorkerCompleted += Completed;
             Start.IsEnabled = false;
+            StartToolbarButton.IsEnabled = false;
+            StartClasic.IsEnabled = false;
             Data.Text = "";
             // The bounds are passed as an argument so the worker never reads the combo boxes from
             // its own thread.
@@ -78,6 +80,8 @@ namespace WPFPrimesGenerator
         {
             Data.Text += "\nCalculation Done" + "\nPrimes count: " + primesCount;
             Start.IsEnabled = true;
+            StartToolbarButton.IsEnabled = true;
+            StartClasic.IsEnabled = true;
 
         }
         private void ShowProgress(object sender, ProgressChangedEventArgs e)
@@ -117,6 +121,9 @@ namespace WPFPrimesGenerator
             int[] newArg = new int[2] { min, max };
             Data.Clear();
             progress.Value = 0;
+            Start.IsEnabled = false;
+            StartToolbarButton.IsEnabled = false;
+            StartClasic.IsEnabled = false;
             newThread.Start(newArg);
         }
 
@@ -134,6 +141,12 @@ namespace WPFPrimesGenerator
                     i, 100 * (i - minAndMax[0]) / (minAndMax[1] - minAndMax[0]));
                 }
             }
+            this.Dispatcher.Invoke(() =>
+            {
+                Start.IsEnabled = true;
+                StartToolbarButton.IsEnabled = true;
+                StartClasic.IsEnabled = true;
+            });
         }
 
         private void displayMethod(int prime, int percents)
